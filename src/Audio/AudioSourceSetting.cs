@@ -1,0 +1,7 @@
+using UniRx;
+using UnityEngine;
+
+namespace AlriLin.Audio {
+    public class AudioSourceSetting {
+    }
+}

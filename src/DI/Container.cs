@@ -1,0 +1,95 @@
+using System;
+using UniRx;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace AlriLin.DI
+{
+    public static class Container
+    {
+        private static readonly Binder Binder = new Binder();
+
+        public class MissingDeleteException : Exception
+        {
+        }
+
+        public static TManager BindToManager<TManager>() where TManager : BaseManager
+        {
+            var manager = Binder.AutomaticFetchOfManager<TManager>();
+
+            if (manager == null)
+            {
+                throw new MissingDeleteException();
+            }
+
+            return manager;
+        }
+
+        public static TModuler BindToModule<TModuler>(BaseManager manager) where TModuler : Component
+        {
+            TModuler moduler = Binder.AutomaticFetchOfModule<TModuler>(manager);
+
+            if (manager == null || !moduler)
+            {
+                throw new MissingDeleteException();
+            }
+
+            return moduler;
+        }
+
+        public static IObservable<Unit> DeleteManager<TManager>() where TManager : BaseManager
+        {
+            return Observable.Create<Unit>(observer =>
+            {
+                var manager = Binder.FetchOfManager<TManager>();
+
+                if (manager != null)
+                {
+                    Object.Destroy(manager.gameObject);
+                    observer.OnNext(Unit.Default);
+                    observer.OnCompleted();
+                }
+                else
+                {
+                    observer.OnError(new MissingDeleteException());
+                }
+
+                return Disposable.Create(() => { });
+            });
+        }
+
+        public static IObservable<Unit> DeleteModule<TManager, TModuler>()
+            where TManager : BaseManager
+            where TModuler : Component
+        {
+            return Observable.Create<Unit>(observer =>
+            {
+                var manager = Binder.FetchOfManager<TManager>();
+                if (manager == null)
+                {
+                    observer.OnError(new MissingDeleteException());
+                    return Disposable.Create(() => { });
+                }
+
+                var module = manager.GetComponent<TModuler>();
+                if (module != null)
+                {
+                    Object.Destroy(module.gameObject);
+                    observer.OnNext(Unit.Default);
+                    observer.OnCompleted();
+                }
+                else
+                {
+                    observer.OnError(new MissingDeleteException());
+                }
+
+                return Disposable.Create(() => { });
+            });
+        }
+
+        public static GameObject GetRootObject()
+        {
+            return Binder.AutomaticFetchDontDestroyRootObject();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace AlriLin.Semantic
+{
+    public interface IValidation
+    {
+        bool Valid(object data);
+    }
+}

@@ -1,0 +1,13 @@
+namespace AlriLin.Semantic
+{
+    public class SerializeMonoBehavior
+    {
+
+        public SerializeMonoBehavior()
+        {
+
+        }
+
+    }
+
+}

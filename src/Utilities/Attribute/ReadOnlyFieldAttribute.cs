@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace AlriLin.Utilities.Attribute
+{
+    public class ReadOnlyFieldAttribute : PropertyAttribute {}
+}
