@@ -40,7 +40,7 @@ namespace AlriLin.Gesture
             //タップ可能状態はオブジェクトが1つでもあったら許可
             //誰かのオブジェクトをマルチタップして、本当はその他のオブジェクトをシングルタップしても
             //CanTapはマルチタップした人のオブジェクトだと判定されちゃう
-            if (AlriLin.Utilities.InputController.TouchCount() == 1)
+            if (InputController.TouchCount() == 1)
                 CanTap = true;
 
             //タップ可能状態でないならば、何もしない

@@ -27,10 +27,17 @@ namespace AlriLin.Hook
         /// ※引数 name は便宜上付けられた名前
         public static void Create(string name, Tfsm tfsm)
         {
+            List.Add(new Tuple<Tfsm, string>(tfsm, name));
+
+            if (!_isInitialized)
+            {
+                Initialize();
+            }
         }
 
         public static void Remove(Tfsm tfsm)
         {
+            List.RemoveAll(tuple => tuple.Item1 == tfsm);
         }
 
         /// 定期的に null チェックを行う

@@ -38,6 +38,8 @@ namespace AlriLin.Semantic
             {
                 if (isSuccess == true)
                 {
+                    ActiveRecordHooker.SaveStart.Observer().OnNext(Unit.Default);
+
                     Saving(binaryWriter =>
                     {
                         Serializing(binaryWriter);
@@ -73,6 +75,8 @@ namespace AlriLin.Semantic
             {
                 if (isSuccess == true)
                 {
+                    ActiveRecordHooker.LoadStart.Observer().OnNext(Unit.Default);
+
                     Loading(binaryReader =>
                     {
                         Deserializing(binaryReader);

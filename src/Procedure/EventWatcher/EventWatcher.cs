@@ -9,7 +9,7 @@
 
 using System;
 using AlriLin.Event;
-using AlriLin.Utilities.Extensions;
+using AlriLin.Utilities.Extends;
 using UniRx;
 
 namespace AlriLin.Procedure.EventWatcher
@@ -47,11 +47,11 @@ namespace AlriLin.Procedure.EventWatcher
         /// 監視を始める
         public IObservable<Unit> WatchAsObservable()
         {
-            // Deferred: nothing listens to the bus until the returned stream is subscribed, and
-            // each subscription adds its own bus listener.
+            // Deferred: nothing is published until the returned stream is subscribed, and each
+            // subscription publishes once on the bus; the watch ends when every receiver completed.
             return Observable.Create<Unit>(observer =>
             {
-                _bus.Subscribe(unit =>
+                _watchDisposable = _bus.PublishAsyncAsObservable(Unit.Default).Subscribe(unit =>
                 {
                     // Finish runs before the observer is notified, so by the time a subscriber
                     // sees OnNext, the state is already Finished and Finished has fired.
@@ -131,7 +131,7 @@ namespace AlriLin.Procedure.EventWatcher
 
             _finishProperty.Observer().OnNext(Unit.Default);
 
-            _watchDisposable.Dispose();
+            _watchDisposable?.Dispose();
         }
 
         /// 破棄

@@ -5,7 +5,7 @@
  * coroutine subscription, which stops the coroutine without an end signal.
  */
 using System;
-using AlriLin.Utilities.Extensions;
+using AlriLin.Utilities.Extends;
 using UniRx;
 
 namespace AlriLin.Procedure.Load

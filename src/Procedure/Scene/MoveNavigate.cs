@@ -1,13 +1,12 @@
 /*
  * Performs one scene change as a cold observable. On subscription it builds a NavigationArgument
- * from the active scene's path, the target and the argument, and pushes it to NavigatingProperty.
+ * from the active scene's path, the target and the argument, and pushes it to MovedBeforeProperty.
  * Next it records the target name and runs InitializeSequence. It then loads the scene found
  * through PathList.Get and makes it active, runs SceneLoadingSequence, pushes the same argument to
  * NavigatedProperty, and completes. All of these steps go through the shared NavigationProperties
  * passed to the constructor, so other navigators and listeners observe the same events.
  */
 using System;
-using AlriLin.Utilities.MiscTypes;
 using UnityEngine.SceneManagement;
 using AlriLin.Utilities.Scene;
 using UniRx;
@@ -39,7 +38,7 @@ namespace AlriLin.Procedure.Scene
                 var state = new NavigationArgument(CurrentBuildName(), afterScene, argument);
 
                 // シーン遷移イベントをトリガーに発火
-                _properties.NavigatingProperty.Observer().OnNext(state);
+                _properties.MovedBeforeProperty.Observer().OnNext(state);
 
                 // シーンの登録をしていなかったら登録
                 if (!_properties.RegitedSceneNames.Contains(afterScene))

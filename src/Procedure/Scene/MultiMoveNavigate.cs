@@ -1,7 +1,7 @@
 /*
  * Loads several scenes as one navigation. On subscription it attaches a loader to
  * SceneLoadingSequence.Do for each enum and mode pair and builds a multi-scene NavigationArgument
- * from the active scene's path. It then pushes Navigating, runs InitializeSequence followed by
+ * from the active scene's path. It then pushes MovedBefore, runs InitializeSequence followed by
  * SceneLoadingSequence, pushes Navigated, and completes. Scene names come from the enum members'
  * names, and any scene already loaded under that name is not loaded again.
  */
@@ -46,7 +46,7 @@ namespace AlriLin.Procedure.Scene
                 var state = new NavigationArgument(beforeSceneName, argument);
 
                 // シーン遷移イベントをトリガーに発火
-                _properties.NavigatingProperty.Observer().OnNext(state);
+                _properties.MovedBeforeProperty.Observer().OnNext(state);
 
                 // 入る前フック
                 _properties.InitializeSequence

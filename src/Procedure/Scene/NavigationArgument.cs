@@ -5,7 +5,7 @@
  * ReplaceArgument changes the value without publishing.
  */
 #pragma warning disable S2325
-using AlriLin.Utilities.Extensions;
+using AlriLin.Utilities.Extends;
 using AlriLin.Utilities.Scene;
 using UnityEngine.SceneManagement;
 using AlriLin.Hook;
@@ -30,6 +30,14 @@ namespace AlriLin.Procedure.Scene
             OldSceneName = BeforeScene = beforeScene;
             LatestSceneName = AfterScene = afterScene;
             Argument = argument;
+        }
+
+        /// <summary>
+        /// An anonymous before scene is stored empty, which IsBeforeSceneAnonymous reads.
+        /// </summary>
+        public NavigationArgument(object argument, string beforeScene, string afterScene, bool isAnonymousBefore)
+            : this(isAnonymousBefore ? string.Empty : beforeScene, afterScene, argument)
+        {
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using AlriLin.Event;
 using AlriLin.Procedure;
 
@@ -6,6 +7,8 @@ namespace AlriLin.Procedure.Scene
 
     public class NavigationProperties
     {
+
+        public readonly List<string> RegitedSceneNames = new List<string>();
 
         public readonly Sequence<INavigationArgument, INavigationArgument> SceneLoadingSequence = new Sequence<INavigationArgument, INavigationArgument>();
         public readonly Sequence<INavigationArgument, INavigationArgument> InitializeSequence = new Sequence<INavigationArgument, INavigationArgument>();

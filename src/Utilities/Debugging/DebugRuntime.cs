@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using Debug = UnityEngine.Debug;
 using UnityEngine;
 
 namespace AlriLin.Utilities.Debugging
@@ -19,18 +20,21 @@ namespace AlriLin.Utilities.Debugging
         [Conditional("DEVELOPMENT_BUILD")]
         public static void Log(String msg, int stackNumber = 1)
         {
+            Print(msg, DebugType.Log, stackNumber + 1);
         }
 
         [Conditional("UNITY_EDITOR")]
         [Conditional("DEVELOPMENT_BUILD")]
         public static void LogError(String msg, int stackNumber = 1)
         {
+            Print(msg, DebugType.Error, stackNumber + 1);
         }
 
         [Conditional("UNITY_EDITOR")]
         [Conditional("DEVELOPMENT_BUILD")]
         public static void LogWarning(String msg, int stackNumber = 1)
         {
+            Print(msg, DebugType.Warning, stackNumber + 1);
         }
 
         [Conditional("UNITY_EDITOR")]

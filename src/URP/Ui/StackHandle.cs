@@ -1,0 +1,9 @@
+/*
+ * Identifies one window or screen on the UI stack.
+ */
+namespace AlriLin.URP.Ui
+{
+    public class StackHandle
+    {
+    }
+}
