@@ -71,7 +71,7 @@ namespace AlriLin.DI
                     return Disposable.Create(() => { });
                 }
 
-                var module = manager.GetComponent<TModuler>();
+                var module = Binder.FetchOfModule<TModuler>(manager);
                 if (module != null)
                 {
                     Object.Destroy(module.gameObject);

@@ -49,7 +49,7 @@ namespace AlriLin.Gesture
 
         private int _strokeLeftCount;
         private int _strokeRightCount;
-        private Direction _beginDirection;
+        private Direction _beginDirection = Direction.None;
         private bool _isStroked;
 
         /// <summary>
@@ -145,6 +145,7 @@ namespace AlriLin.Gesture
             Draging(eventData, targetGameObject);
             CanDrag = false;
             _strokeLeftCount = _strokeRightCount = 0;
+            _beginDirection = Direction.None;
             _isStroked = false;
         }
 

@@ -1,10 +1,11 @@
 /*
  * Performs one scene change as a cold observable. On subscription it builds a NavigationArgument
  * from the active scene's path, the target and the argument, and pushes it to MovedBeforeProperty.
- * Next it records the target name and runs InitializeSequence. It then loads the scene found
- * through PathList.Get and makes it active, runs SceneLoadingSequence, pushes the same argument to
- * NavigatedProperty, and completes. All of these steps go through the shared NavigationProperties
- * passed to the constructor, so other navigators and listeners observe the same events.
+ * Next it records the target name and runs InitializeSequence. It then pushes LoadBeforeProperty,
+ * loads the scene found through PathList.Get and makes it active, pushes LoadAfterProperty, runs
+ * SceneLoadingSequence, pushes the same argument to NavigatedProperty and MovedAfterProperty, and
+ * completes. All of these steps go through the shared NavigationProperties passed to the
+ * constructor, so other navigators and listeners observe the same events.
  */
 using System;
 using UnityEngine.SceneManagement;
@@ -52,13 +53,16 @@ namespace AlriLin.Procedure.Scene
                            .ExecuteAsObservable(state, __ => state)
                            // 先に入る前フックを発火
                            // 首輪をつけて既にデフォルトのシーンの読み込みを登録している
+                           .Do(_ => _properties.LoadBeforeProperty.Observer().OnNext(state))
                            .SelectMany(_ => SceneLoadAsObservable(PathList.Get(afterScene), mode))
+                           .Do(_ => _properties.LoadAfterProperty.Observer().OnNext(state))
                            .SelectMany(_ => _properties.SceneLoadingSequence.ExecuteAsObservable(state, __ => state))
                            .Subscribe(_ =>
                             {
                                 // Navigated is pushed only after the load and both hook sequences
                                 // have emitted, so listeners already find the new scene active.
                                 _properties.NavigatedProperty.Observer().OnNext(state);
+                                _properties.MovedAfterProperty.Observer().OnNext(state);
 
                                 observer.OnNext(Unit.Default);
                                 observer.OnCompleted();
@@ -85,7 +89,7 @@ namespace AlriLin.Procedure.Scene
             return SceneManager
                   .LoadSceneAsync(buildScene, mode)
                   .AsObservable().AsUnitObservable()
-                  .Concat(Observable.ReturnUnit().Do(_ =>
+                  .Do(_ =>
                    {
                        // シーンを有効化
                        var activeScene = AlriLin.Utilities.Scene.SceneUtility.IsScenePath(buildScene) ? SceneManager.GetSceneByPath(buildScene) : SceneManager.GetSceneByName(buildScene);
@@ -93,7 +97,7 @@ namespace AlriLin.Procedure.Scene
                        // otherwise. It is made active only after LoadSceneAsync completes, so
                        // objects created afterwards are placed in it.
                        SceneManager.SetActiveScene(activeScene);
-                   }));
+                   });
         }
 
         /// 大本の シーンの遷移フックを登録する

@@ -2,8 +2,8 @@
  * Loads several scenes as one navigation. On subscription it attaches a loader to
  * SceneLoadingSequence.Do for each enum and mode pair and builds a multi-scene NavigationArgument
  * from the active scene's path. It then pushes MovedBefore, runs InitializeSequence followed by
- * SceneLoadingSequence, pushes Navigated, and completes. Scene names come from the enum members'
- * names, and any scene already loaded under that name is not loaded again.
+ * SceneLoadingSequence, detaches the loaders, pushes Navigated, and completes. Scene names come
+ * from the enum members' names, and any scene already loaded under that name is not loaded again.
  */
 #pragma warning disable S2743
 using System;
@@ -54,6 +54,8 @@ namespace AlriLin.Procedure.Scene
                            .SelectMany(_ => _properties.SceneLoadingSequence.ExecuteAsObservable(state, __ => state))
                            .Subscribe(_ =>
                             {
+                                disposable.Dispose();
+
                                 // A new argument is built here instead of reusing state. Any
                                 // ReplaceArgument done on state during the hooks does not reach
                                 // Navigated listeners, LatestArgument returns to the original
