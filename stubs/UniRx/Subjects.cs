@@ -4,67 +4,57 @@ using RxSubjects = System.Reactive.Subjects;
 
 namespace UniRx
 {
-    public sealed class Subject<T> : IObserver<T>, IObservable<T>, IDisposable
+    /// <summary>Hands a subject's calls on to a System.Reactive subject.</summary>
+    public abstract class RxSubject<T> : IObserver<T>, IObservable<T>, IDisposable
     {
-        private readonly RxSubjects.Subject<T> _subject = new RxSubjects.Subject<T>();
+        private protected readonly RxSubjects.SubjectBase<T> Inner;
+
+        private protected RxSubject(RxSubjects.SubjectBase<T> inner)
+        {
+            Inner = inner;
+        }
 
         public void OnNext(T value)
         {
-            _subject.OnNext(value);
+            Inner.OnNext(value);
         }
 
         public void OnError(Exception error)
         {
-            _subject.OnError(error);
+            Inner.OnError(error);
         }
 
         public void OnCompleted()
         {
-            _subject.OnCompleted();
+            Inner.OnCompleted();
         }
 
         public IDisposable Subscribe(IObserver<T> observer)
         {
-            return _subject.Subscribe(observer);
+            return Inner.Subscribe(observer);
         }
 
         public void Dispose()
         {
-            _subject.Dispose();
+            Inner.Dispose();
+        }
+    }
+
+    public sealed class Subject<T> : RxSubject<T>
+    {
+        public Subject() : base(new RxSubjects.Subject<T>())
+        {
         }
     }
 
     /// <summary>Keeps the last value and hands it, with the completion, to every subscriber once completed.</summary>
-    public sealed class AsyncSubject<T> : IObserver<T>, IObservable<T>, IDisposable
+    public sealed class AsyncSubject<T> : RxSubject<T>
     {
-        private readonly RxSubjects.AsyncSubject<T> _subject = new RxSubjects.AsyncSubject<T>();
-
-        public bool IsCompleted => _subject.IsCompleted;
-
-        public void OnNext(T value)
+        public AsyncSubject() : base(new RxSubjects.AsyncSubject<T>())
         {
-            _subject.OnNext(value);
         }
 
-        public void OnError(Exception error)
-        {
-            _subject.OnError(error);
-        }
-
-        public void OnCompleted()
-        {
-            _subject.OnCompleted();
-        }
-
-        public IDisposable Subscribe(IObserver<T> observer)
-        {
-            return _subject.Subscribe(observer);
-        }
-
-        public void Dispose()
-        {
-            _subject.Dispose();
-        }
+        public bool IsCompleted => ((RxSubjects.AsyncSubject<T>) Inner).IsCompleted;
     }
 
     public interface IConnectableObservable<T> : IObservable<T>
