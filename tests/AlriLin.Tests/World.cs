@@ -36,6 +36,7 @@ namespace AlriLin.Tests
         public void Dispose()
         {
             EngineHost.Reset();
+            Directory.Delete(DataPath, true);
         }
     }
 }
