@@ -98,13 +98,7 @@ namespace UniRx
 
         public static T AddTo<T>(this T disposable, Component component) where T : IDisposable
         {
-            if (component == null)
-            {
-                disposable.Dispose();
-                return disposable;
-            }
-
-            return disposable.AddTo(component.gameObject);
+            return disposable.AddTo(component == null ? null : component.gameObject);
         }
     }
 }

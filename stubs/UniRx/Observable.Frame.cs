@@ -27,21 +27,10 @@ namespace UniRx
             }));
         }
 
-        /// <summary>One 0L on the first frame at or after dueTime, then completion.</summary>
+        /// <summary>One 0L on the first frame at or after dueTime, then completion: Interval's first tick.</summary>
         public static IObservable<long> Timer(TimeSpan dueTime)
         {
-            return Create<long>(observer =>
-            {
-                var due = Time.realtimeSinceStartup + dueTime.TotalSeconds;
-                return EngineHost.AddFrameCallback(() =>
-                {
-                    if (Time.realtimeSinceStartup + ClockTolerance >= due)
-                    {
-                        observer.OnNext(0L);
-                        observer.OnCompleted();
-                    }
-                });
-            });
+            return Interval(dueTime).Take(1);
         }
 
         /// <summary>0, 1, 2, ... once every period (at most once a frame).</summary>
