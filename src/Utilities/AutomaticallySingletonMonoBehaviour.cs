@@ -60,7 +60,7 @@ namespace AlriLin.Utilities
                 _initialized = true;
                 DontDestroyOnLoad(gameObject);
             }
-            else
+            else if (_instance != this)
             {
                 Destroy(this);
                 Debug.LogError(

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using UnityEngine;
 using RxObservable = System.Reactive.Linq.Observable;
 
@@ -9,10 +10,45 @@ namespace UniRx
 {
     public static partial class Observable
     {
-        /// <summary>The subscribe function may return null; an exception it throws reaches the caller of Subscribe.</summary>
+        /// <summary>
+        /// The subscribe function may return null; an exception it throws reaches the caller of Subscribe, with or
+        /// without an onError handler.
+        /// </summary>
         public static IObservable<T> Create<T>(Func<IObserver<T>, IDisposable> subscribe)
         {
-            return RxObservable.Create<T>(observer => subscribe(observer) ?? Disposable.Empty);
+            return new CreateObservable<T>(subscribe);
+        }
+
+        private sealed class CreateObservable<T> : IObservable<T>
+        {
+            private readonly Func<IObserver<T>, IDisposable> _subscribe;
+
+            public CreateObservable(Func<IObserver<T>, IDisposable> subscribe)
+            {
+                _subscribe = subscribe;
+            }
+
+            // System.Reactive's Create hands the exception to onError: it is caught here and thrown out instead.
+            public IDisposable Subscribe(IObserver<T> observer)
+            {
+                Exception thrown = null;
+                var subscription = RxObservable.Create<T>(o =>
+                {
+                    try
+                    {
+                        return _subscribe(o) ?? Disposable.Empty;
+                    }
+                    catch (Exception e)
+                    {
+                        thrown = e;
+                        return Disposable.Empty;
+                    }
+                }).Subscribe(observer);
+                if (thrown == null) return subscription;
+                subscription.Dispose();
+                ExceptionDispatchInfo.Capture(thrown).Throw();
+                return null;
+            }
         }
 
         public static IObservable<T> Defer<T>(Func<IObservable<T>> observableFactory)

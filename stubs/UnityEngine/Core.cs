@@ -238,8 +238,10 @@ namespace UnityEngine
             return Components.Find(type.IsInstanceOfType);
         }
 
+        // Unity always searches the object it is called on; only inactive children are skipped.
         public T GetComponentInChildren<T>()
         {
+            foreach (var c in Components.ToArray()) if (c is T t) return t;
             foreach (var c in InChildren<T>()) return c;
             return default;
         }

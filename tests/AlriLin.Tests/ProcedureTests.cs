@@ -42,8 +42,24 @@ namespace AlriLin.Tests
             invoker.Undo();
 
             Assert.Equal(new[] { "s", "a", "b", "-b", "-a", "-s" }, log);
-            new Receiver { Count = 3 }.Display();
-            Assert.Equal("Action!\t3", EngineHost.Logs.Last().Message);
+
+            // The same command done twice: each Undo takes back the most recent entry.
+            var receiver = new Receiver { Count = 1 };
+            var add = new SimpleCommand(() => receiver.Count += 5, () => receiver.Count -= 5);
+            foreach (var command in new[] { add, new SimpleCommand(() => receiver.Count *= 2, () => receiver.Count /= 2), add })
+            {
+                invoker.SetCommand(command);
+                invoker.Do();
+            }
+            var counts = new List<int>();
+            for (var i = 0; i < 3; i++)
+            {
+                invoker.Undo();
+                counts.Add(receiver.Count);
+            }
+            Assert.Equal(new[] { 12, 6, 1 }, counts);
+            receiver.Display();
+            Assert.Equal("Action!\t1", EngineHost.Logs.Last().Message);
         }
 
         [Fact]

@@ -18,6 +18,17 @@ namespace AlriLin.Tests
         {
         }
 
+        // Reads Instance from its Awake, before the Single placed after it on the same object has woken.
+        private class EarlyReader : MonoBehaviour
+        {
+            internal Single Seen;
+
+            private void Awake()
+            {
+                Seen = Single.Instance;
+            }
+        }
+
         [Dependent(typeof(Single))]
         private class Dependent
         {
@@ -85,8 +96,15 @@ namespace AlriLin.Tests
         [Fact]
         public void SingletonIsFoundOrMadeAndASecondOneIsDestroyed()
         {
-            var first = new GameObject("first").AddComponent<Single>();
+            var placed = new GameObject("first");
+            placed.SetActive(false);
+            var reader = placed.AddComponent<EarlyReader>();
+            var first = placed.AddComponent<Single>();
+            placed.SetActive(true);
+            Assert.Same(first, reader.Seen);
+            Assert.False(first == null);
             Assert.Same(first, Single.Instance);
+            Assert.Empty(Errors());
             var second = new GameObject("second").AddComponent<Single>();
             EngineHost.RunFrame();
             Assert.True(second == null);

@@ -37,7 +37,7 @@ namespace AlriLin.Procedure.Command
             }
 
             action();
-            _list.Remove(action);
+            _list.RemoveAt(_list.Count - 1);
         }
     }
 }
