@@ -28,11 +28,13 @@ namespace AlriLin.Debugger
 
         private void CreateEventSystem()
         {
-            var existEvent = FindObjectOfType<EventSystem>() != null;
+            var eventSystem = FindObjectOfType<EventSystem>();
+            var existEvent = eventSystem != null;
             var existInputModule = FindObjectOfType<StandaloneInputModule>() != null;
             if (existEvent && existInputModule) return;
 
-            DefaultEventSystem = new GameObject {name = "EventSystem"};
+            // The input module goes beside an existing event system, since it requires one on its object.
+            DefaultEventSystem = existEvent ? eventSystem.gameObject : new GameObject {name = "EventSystem"};
             if (!existEvent)
             {
                 DefaultEventSystem.AddComponent<EventSystem>();

@@ -38,7 +38,8 @@ namespace AlriLin.Debugger
             public Action Action { get; }
             public BoolReactiveProperty IsHide { get; } = new BoolReactiveProperty();
             private readonly BoolReactiveProperty _isDestroied = new BoolReactiveProperty();
-            public ReadOnlyReactiveProperty<bool> IsDestroied => _isDestroied.ToReadOnlyReactiveProperty();
+            private ReadOnlyReactiveProperty<bool> _readOnlyIsDestroied;
+            public ReadOnlyReactiveProperty<bool> IsDestroied => _readOnlyIsDestroied ??= _isDestroied.ToReadOnlyReactiveProperty();
 
             public void Dispose()
             {
@@ -57,7 +58,8 @@ namespace AlriLin.Debugger
             public StringReactiveProperty Text { get; } = new StringReactiveProperty();
             public BoolReactiveProperty IsHide { get; } = new BoolReactiveProperty();
             private readonly BoolReactiveProperty _isDestroied = new BoolReactiveProperty();
-            public ReadOnlyReactiveProperty<bool> IsDestroied => _isDestroied.ToReadOnlyReactiveProperty();
+            private ReadOnlyReactiveProperty<bool> _readOnlyIsDestroied;
+            public ReadOnlyReactiveProperty<bool> IsDestroied => _readOnlyIsDestroied ??= _isDestroied.ToReadOnlyReactiveProperty();
 
             public void Dispose()
             {

@@ -61,7 +61,7 @@ namespace AlriLin.Debugger
                     Observable.NextFrame()
                         .Subscribe(unit =>
                         {
-                            newButton.SetActive(true);
+                            newButton.SetActive(!buttonEvent.IsHide.Value);
                         })
                         .AddTo(newButton);
                 })

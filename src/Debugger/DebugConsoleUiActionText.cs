@@ -60,7 +60,7 @@ namespace AlriLin.Debugger
                     Observable.NextFrame()
                         .Subscribe(unit =>
                         {
-                            newText.SetActive(true);
+                            newText.SetActive(!textEvent.IsHide.Value);
                         })
                         .AddTo(newText);
                 })

@@ -40,7 +40,7 @@ namespace AlriLin.Semantic
                 {
                     ActiveRecordHooker.SaveStart.Observer().OnNext(Unit.Default);
 
-                    Saving(binaryWriter =>
+                    return Saving(binaryWriter =>
                     {
                         Serializing(binaryWriter);
 
@@ -62,8 +62,6 @@ namespace AlriLin.Semantic
                 {
                     throw new ValidationException();
                 }
-
-                return null;
             });
         }
 
@@ -77,7 +75,7 @@ namespace AlriLin.Semantic
                 {
                     ActiveRecordHooker.LoadStart.Observer().OnNext(Unit.Default);
 
-                    Loading(binaryReader =>
+                    return Loading(binaryReader =>
                     {
                         Deserializing(binaryReader);
 
@@ -98,8 +96,6 @@ namespace AlriLin.Semantic
                 {
                     throw new ValidationException();
                 }
-
-                return null;
             });
         }
 

@@ -6,6 +6,7 @@ namespace UnityEngine.EventSystems
     {
     }
 
+    [RequireComponent(typeof(EventSystem))]
     public class StandaloneInputModule : MonoBehaviour
     {
     }

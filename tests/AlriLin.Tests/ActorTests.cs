@@ -51,7 +51,7 @@ namespace AlriLin.Tests
             options.SetBasicOptionAllow();
             Assert.True(options.CanDelete && options.CanRotate && options.CanScale && options.CanMove);
             options.SetAllBasicOptionDenied();
-            Assert.Equal((false, false, false, true, true), (options.CanDelete, options.CanRotate, options.CanScale, options.CanMove, options.CanFrontSurface));
+            Assert.Equal((false, false, false, false, false, false), (options.CanDelete, options.CanRotate, options.CanScale, options.CanMove, options.CanFrontSurface, options.CanBackSurface));
             piece.Sleepiness.WakeUp();
             Assert.True(piece.Sleepiness.IsAwake.Value);
             piece.Sleepiness.Sleep();

@@ -37,8 +37,9 @@ namespace AlriLin.Actor.Operator
 			CanDelete = false;
 			CanRotate = false;
 			CanScale = false;
-			CanFrontSurface = true;
-			CanBackSurface = true;
+			CanMove = false;
+			CanFrontSurface = false;
+			CanBackSurface = false;
 		}
 
 		public void SetBasicOptionAllow()
