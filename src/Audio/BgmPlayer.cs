@@ -25,7 +25,7 @@ namespace AlriLin.Audio {
             }
 
             // 前の奴が完了したら、次の奴を流す
-            var source = _argument.Pool.Bgm.RentList(audioInfo).FirstOrDefault();
+            var source = _argument.Pool.Bgm.RentList(audioInfo).FirstOrDefault(s => s.isPlaying);
             if (source != null) {
                 FadeOutBgmAsObservable(audioInfo, fadeSpeedRate)
                     .Concat(PlayAsObservable(audioInfo))
@@ -77,6 +77,7 @@ namespace AlriLin.Audio {
             return Observable.Create<Unit>(observer => {
                 if (audioInfo.DuplicateSize <= _argument.Pool.Bgm.RentList(audioInfo).Count) {
                     observer.OnError(new Exception($"{audioInfo.DisplayName} MAX_DUPLICATE_SIZE"));
+                    return Disposable.Empty;
                 }
 
                 //Observableの場合、この時点で再生すると前の音楽が残っているため停止させない

@@ -74,7 +74,8 @@ namespace AlriLin.DI
                 var module = Binder.FetchOfModule<TModuler>(manager);
                 if (module != null)
                 {
-                    Object.Destroy(module.gameObject);
+                    // A module on the manager's own object is removed alone; one on a child goes with its object.
+                    Object.Destroy(module.gameObject == manager.gameObject ? (Object) module : module.gameObject);
                     observer.OnNext(Unit.Default);
                     observer.OnCompleted();
                 }

@@ -49,14 +49,14 @@ namespace AlriLin.Gesture
 
         public void OnBeginDrag(PointerEventData eventData)
         {
-            _strokeEventSystem.BeginOnDrag(eventData, gameObject);
-            _dragEventSystem.BeginOnDrag(eventData, gameObject);
+            _strokeEventSystem.BeginOnDrag(eventData, Target);
+            _dragEventSystem.BeginOnDrag(eventData, Target);
         }
 
         public void OnDrag(PointerEventData eventData)
         {
-            _strokeEventSystem.Draging(eventData, gameObject);
-            _dragEventSystem.Draging(eventData, gameObject);
+            _strokeEventSystem.Draging(eventData, Target);
+            _dragEventSystem.Draging(eventData, Target);
         }
 
         public void OnEndDrag(PointerEventData eventData)

@@ -8,7 +8,8 @@ namespace AlriLin.Utilities
         private readonly AsyncSubject<Unit> _asyncSubject = new AsyncSubject<Unit>();
         private readonly object _lockObject = new object();
         private readonly BoolReactiveProperty _isCompleted = new BoolReactiveProperty();
-        public ReadOnlyReactiveProperty<bool> IsCompleted => _isCompleted.ToReadOnlyReactiveProperty();
+        private ReadOnlyReactiveProperty<bool> _readOnlyIsCompleted;
+        public ReadOnlyReactiveProperty<bool> IsCompleted => _readOnlyIsCompleted ??= _isCompleted.ToReadOnlyReactiveProperty();
 
         public void Done()
         {

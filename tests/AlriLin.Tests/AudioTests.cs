@@ -77,6 +77,11 @@ namespace AlriLin.Tests
             var second = Sources(sound, 1, true).Single();
             Assert.True(second.loop && second.isPlaying && second.volume == 1f);
 
+            // A source that stopped by itself is handed back, and the music plays again at once.
+            second.Stop();
+            player.Play("Title");
+            Assert.True(Sources(sound, 1, true).Single().isPlaying);
+
             player.FadeOut("Title");
             EngineHost.RunFrames(35);
             Assert.Empty(Sources(sound, 1, true));

@@ -61,6 +61,19 @@ namespace AlriLin.Tests
 
             Assert.Equal(2, moved.Count);
             Assert.True(moved[0] == new Vector3(1f, 0f, 0f) && moved[1] == new Vector3(-2f, 0f, 0f));
+
+            // A replaced target is the object that the whole drag reports and moves from.
+            var target = new GameObject("target");
+            target.transform.position = new Vector3(2f, 1f, 0f);
+            EngineHost.SetField(_unit, "_replacedGameObject", target);
+            var dragged = new List<GameObject>();
+            _unit.DragEventSystem.OnDragAsObservable.Subscribe(d => dragged.Add(d.Item2));
+            EngineHost.MousePosition = At(2f, 1f).position;
+            _unit.OnBeginDrag(At(2f, 1f));
+            _unit.OnDrag(At(3f, 1f));
+            _unit.OnEndDrag(At(3f, 1f));
+            Assert.True(moved[2] == new Vector3(3f, 1f, 0f));
+            Assert.Equal(new[] { target, target }, dragged);
         }
 
         [Fact]

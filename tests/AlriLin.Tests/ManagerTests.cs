@@ -73,6 +73,11 @@ namespace AlriLin.Tests
             Delete(Container.DeleteModule<Probe, Module>());
             EngineHost.RunFrame();
             Assert.True(module == null);
+            // A module on the manager's own object goes alone.
+            var own = probe.gameObject.AddComponent<Module>();
+            Delete(Container.DeleteModule<Probe, Module>());
+            EngineHost.RunFrame();
+            Assert.True(own == null && probe != null);
             Delete(Container.DeleteModule<Probe, Module>());
             Delete(Container.DeleteManager<Probe>());
             EngineHost.RunFrame();
@@ -81,7 +86,7 @@ namespace AlriLin.Tests
             Delete(Container.DeleteModule<Probe, Module>());
 
             var missing = nameof(Container.MissingDeleteException);
-            Assert.Equal(new[] { "deleted", missing, "deleted", missing, missing }, log);
+            Assert.Equal(new[] { "deleted", "deleted", missing, "deleted", missing, missing }, log);
         }
     }
 }

@@ -120,12 +120,18 @@ namespace AlriLin.Tests
             Assert.True(navigated.IsBeforeSceneAnonymous);
             Assert.Equal(title, SceneManager.GetActiveScene());
 
-            var done = false;
-            service.Navigator.NoDiscardReloadNavigate.AsyncAsObservable("again", true).Subscribe(_ => done = true);
-            Assert.True(done);
+            var done = 0;
+            service.Navigator.NoDiscardReloadNavigate.AsyncAsObservable("again", true).Subscribe(_ => done++);
+            Assert.Equal(1, done);
             Assert.False(navigated.IsBeforeSceneAnonymous);
             Assert.Equal(navigated.BeforeScene, navigated.AfterScene);
             Assert.Equal(title, SceneManager.GetActiveScene());
+
+            // Without the loading sequence, the initialize sequence alone runs.
+            _log.Clear();
+            service.Navigator.NoDiscardReloadNavigate.AsyncAsObservable("quiet", false).Subscribe(_ => done++);
+            Assert.Equal(2, done);
+            Assert.Equal(new[] { "Initialize @Title", "Navigated quiet @Title" }, _log);
         }
 
         [Fact]
@@ -143,12 +149,20 @@ namespace AlriLin.Tests
             service.SceneLoadingSequence.OnError.AsObservable.Subscribe(e => raised = e);
             _log.Clear();
             var done = false;
-            service.Navigator.MoveNavigate.NavigateAsyncAsObservable("Game", null).Subscribe(_ => done = true);
+            Exception moveError = null;
+            service.Navigator.MoveNavigate.NavigateAsyncAsObservable("Game", null).Subscribe(_ => done = true, e => moveError = e);
             EngineHost.RunFrames(2);
 
             Assert.Same(failure, raised);
+            Assert.Same(failure, moveError);
             Assert.False(done);
             Assert.Equal(new[] { "MovedBefore @Title", "Initialize @Title", "LoadBefore @Title", "LoadAfter @Game", "SceneLoading @Game" }, _log);
+
+            // The reload navigation hands the same failure on.
+            Exception reloadError = null;
+            service.Navigator.NoDiscardReloadNavigate.AsyncAsObservable(null, true).Subscribe(_ => done = true, e => reloadError = e);
+            Assert.Same(failure, reloadError);
+            Assert.False(done);
         }
     }
 }

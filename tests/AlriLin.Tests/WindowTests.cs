@@ -117,13 +117,23 @@ namespace AlriLin.Tests
             Assert.Throws<ScreenPrefabMissingException>(() => window.OpenScreenAsObservable("Screens/None").Subscribe(_ => { }));
             Assert.Same(second, window.ActiveScreen);
 
+            // Closing a screen below the top keeps the top active, with no back-in.
+            var top = Open(window.OpenScreenAsObservable("Screens/First"));
             _log.Clear();
-            window.ForceCloseAsObservable().Subscribe();
+            second.CloseAsObservable().Subscribe();
             EngineHost.RunFrames(1);
-            Assert.False(second);
+            Assert.Same(top, window.ActiveScreen);
+            Assert.Equal(new[] { "Destroyed Second(Clone)" }, _log);
+
+            _log.Clear();
+            var closed = false;
+            window.ForceCloseAsObservable().Subscribe(_ => { }, () => closed = true);
+            EngineHost.RunFrames(1);
+            Assert.True(closed);
+            Assert.False(top);
             Assert.False(free);
             Assert.Null(window.ActiveScreen);
-            Assert.Equal(new[] { "ForceClose", "Destroyed Second(Clone)", "AllDestroyed" }, _log);
+            Assert.Equal(new[] { "ForceClose", "Destroyed First(Clone)", "AllDestroyed" }, _log);
         }
     }
 }

@@ -54,8 +54,8 @@ namespace AlriLin.Procedure.Conditional
             // false, and once the second source turns true, All sees [true,true] and gives true.
             var observable = list.CombineLatest().Select(func);
 
-            // _disposable keeps only the latest subscription, and that is the one Dispose
-            // releases.
+            // A second call releases the previous subscription, so only the latest one writes.
+            _disposable?.Dispose();
             _disposable = observable.Subscribe(b => _condition.Value = b);
         }
 

@@ -38,11 +38,13 @@ namespace AlriLin.Procedure.EventWatcher
         /// 状態の閲覧
         public IReadOnlySubjectProperty<Unit> Finished => _finishProperty;
 
+        private ReadOnlyReactiveProperty<StateEnum> _readOnlyStateProperty;
+
         /// <summary>
-        /// Each read builds a new read-only wrapper over _stateProperty, which gives a new
+        /// The first read builds the one read-only wrapper over _stateProperty, which gives a new
         /// subscriber the current state first.
         /// </summary>
-        public ReadOnlyReactiveProperty<StateEnum> StateProperty => _stateProperty.ToReadOnlyReactiveProperty();
+        public ReadOnlyReactiveProperty<StateEnum> StateProperty => _readOnlyStateProperty ??= _stateProperty.ToReadOnlyReactiveProperty();
 
         /// 監視を始める
         public IObservable<Unit> WatchAsObservable()

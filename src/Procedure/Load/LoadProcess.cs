@@ -28,6 +28,8 @@ namespace AlriLin.Procedure.Load
 
         public void StartLoading(ILoadCoroutine loadCoroutine)
         {
+            // A load still running is stopped first, without its end signal.
+            StopLoading();
             _beginLoadSubject.OnNext(Unit.Default);
 
             // false for publishEveryYield means the stream emits a single Unit only when the

@@ -4,8 +4,9 @@
  * Next it records the target name and runs InitializeSequence. It then pushes LoadBeforeProperty,
  * loads the scene found through PathList.Get and makes it active, pushes LoadAfterProperty, runs
  * SceneLoadingSequence, pushes the same argument to NavigatedProperty and MovedAfterProperty, and
- * completes. All of these steps go through the shared NavigationProperties passed to the
- * constructor, so other navigators and listeners observe the same events.
+ * completes; an error of a hook or of the load errors the navigation. All of these steps go through
+ * the shared NavigationProperties passed to the constructor, so other navigators and listeners
+ * observe the same events.
  */
 using System;
 using UnityEngine.SceneManagement;
@@ -66,7 +67,7 @@ namespace AlriLin.Procedure.Scene
 
                                 observer.OnNext(Unit.Default);
                                 observer.OnCompleted();
-                            });
+                            }, observer.OnError);
 
                 // Disposable.Empty means disposing the subscription does not cancel a navigation
                 // that has already started.

@@ -2,8 +2,9 @@
  * Loads several scenes as one navigation. On subscription it attaches a loader to
  * SceneLoadingSequence.Do for each enum and mode pair and builds a multi-scene NavigationArgument
  * from the active scene's path. It then pushes MovedBefore, runs InitializeSequence followed by
- * SceneLoadingSequence, detaches the loaders, pushes Navigated, and completes. Scene names come
- * from the enum members' names, and any scene already loaded under that name is not loaded again.
+ * SceneLoadingSequence, detaches the loaders, pushes Navigated, and completes; on an error it
+ * detaches the loaders and errors. Scene names come from the enum members' names, and any scene
+ * already loaded under that name is not loaded again.
  */
 #pragma warning disable S2743
 using System;
@@ -56,14 +57,16 @@ namespace AlriLin.Procedure.Scene
                             {
                                 disposable.Dispose();
 
-                                // A new argument is built here instead of reusing state. Any
-                                // ReplaceArgument done on state during the hooks does not reach
-                                // Navigated listeners, LatestArgument returns to the original
-                                // argument, and the replace event is published again.
-                                _properties.NavigatedProperty.Observer().OnNext(new NavigationArgument(beforeSceneName, argument));
+                                // The same argument goes on, so a ReplaceArgument done during the
+                                // hooks reaches Navigated listeners.
+                                _properties.NavigatedProperty.Observer().OnNext(state);
 
                                 observer.OnNext(Unit.Default);
                                 observer.OnCompleted();
+                            }, e =>
+                            {
+                                disposable.Dispose();
+                                observer.OnError(e);
                             });
 
                 // Disposing the subscription does not cancel a navigation that has already

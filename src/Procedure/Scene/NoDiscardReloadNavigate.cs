@@ -20,14 +20,20 @@ namespace AlriLin.Procedure.Scene
             return Observable.Create<Unit>(observer =>
             {
                 var state = new NavigationArgument(argument, CurrentBuildName(), CurrentBuildName(), isAnonymousBefore);
+                var disposable = new CompositeDisposable();
+                var loading = Observable.ReturnUnit();
 
+                // Without the loading sequence, the initialize sequence runs at once.
                 if (isLoadingSequenceEnable == true)
                 {
-                    _properties.SceneLoadingSequence.ExecuteAsObservable
+                    loading = _properties.SceneLoadingSequence.ExecuteAsObservable
                     (
                         state,
                         __ => { return state; }
-                    ).Subscribe(_ =>
+                    );
+                }
+
+                loading.Subscribe(_ =>
                     {
                         _properties.InitializeSequence.ExecuteAsObservable
                         (
@@ -39,11 +45,10 @@ namespace AlriLin.Procedure.Scene
 
                             observer.OnNext(Unit.Default);
                             observer.OnCompleted();
-                        });
-                    });
-                }
+                        }, observer.OnError).AddTo(disposable);
+                    }, observer.OnError).AddTo(disposable);
 
-                return null;
+                return disposable;
             });
         }
 

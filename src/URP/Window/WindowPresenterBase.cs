@@ -46,11 +46,11 @@ namespace AlriLin.URP.Window
             WindowEvent = ui.WindowEvent;
             ScreenEvent = ui.ScreenEvent;
 
-            ScreenEvent.ScreenTrigger.OnBackIn.Before.Recieve(PublishOnScreenWillChange);
-            ScreenEvent.ScreenTrigger.OnMoveIn.Before.Recieve(PublishOnScreenWillChange);
+            ScreenEvent.ScreenTrigger.OnBackIn.Before.Recieve(PublishOnScreenWillChange).AddTo(this);
+            ScreenEvent.ScreenTrigger.OnMoveIn.Before.Recieve(PublishOnScreenWillChange).AddTo(this);
 
-            ScreenEvent.ScreenTrigger.OnBackIn.Complete.AsObservable.Subscribe(PublishScreenDidChanged);
-            ScreenEvent.ScreenTrigger.OnMoveIn.Complete.AsObservable.Subscribe(PublishScreenDidChanged);
+            ScreenEvent.ScreenTrigger.OnBackIn.Complete.AsObservable.Subscribe(PublishScreenDidChanged).AddTo(this);
+            ScreenEvent.ScreenTrigger.OnMoveIn.Complete.AsObservable.Subscribe(PublishScreenDidChanged).AddTo(this);
 
             ScreenEvent.ScreenTrigger.OnDestroy.ReceiveAsObservable()
                 .Subscribe(CheckOnDestroy)
@@ -108,10 +108,10 @@ namespace AlriLin.URP.Window
 
         public IObservable<ScreenPresenterBase> OpenScreenAsObservable(string prefabPath)
         {
-            var dispose = new CompositeDisposable();
-
             return Observable.Create<ScreenPresenterBase>(observer =>
             {
+                var dispose = new CompositeDisposable();
+
                 try
                 {
                     CheckMoveOutAsObservable()
@@ -147,15 +147,17 @@ namespace AlriLin.URP.Window
 
         public IObservable<ScreenPresenterBase> OpenBackInScreenAsObservable(string prefabPath)
         {
-            var dispose = new CompositeDisposable();
             return Observable.Create<ScreenPresenterBase>(observer =>
             {
+                var dispose = new CompositeDisposable();
                 try
                 {
                     var screen = InstantiateScreen(prefabPath, false);
 
                     if (screen.Type == ScreenType.Free)
                     {
+                        _freeStack.Remove(screen);
+                        Destroy(screen.gameObject);
                         throw new ArgumentException("FreeTypeのScreenはOpenBackInに対応していません。");
                     }
 
@@ -193,7 +195,7 @@ namespace AlriLin.URP.Window
                     .AddTo(this);
 
                 WindowEvent.WindowTrigger.OnForceClose.PublishAsyncAsObservable(this)
-                    .Subscribe()
+                    .Subscribe(observer)
                     .AddTo(this);
 
                 return Disposable.Empty;
@@ -222,13 +224,20 @@ namespace AlriLin.URP.Window
                 return;
             }
 
-            _stack.DeleteHead();
+            var wasActive = ActiveScreen == presenterBase;
+            _stack.Remove(presenterBase);
 
             WindowEvent.WindowTrigger.OnScreenDestroyed.Publish(presenterBase);
 
             if (_stack.IsEmpty())
             {
                 WindowEvent.WindowTrigger.OnScreenAllDestroyed.Publish(this);
+                return;
+            }
+
+            // Only the active screen's destruction backs into the one below it.
+            if (!wasActive)
+            {
                 return;
             }
 
