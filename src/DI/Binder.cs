@@ -26,11 +26,11 @@ namespace AlriLin.DI
             return manager ? manager : AddManager<TManager>();
         }
 
-        public TModuler AutomaticFetchOfModule<TModuler>(BaseManager manager) where TModuler : Component
+        public TModule AutomaticFetchOfModule<TModule>(BaseManager manager) where TModule : Component
         {
-            TModuler moduler = manager.GetComponent<TModuler>();
-            moduler = moduler ? moduler : manager.GetComponentInChildren<TModuler>();
-            return moduler ? moduler : AddModule<TModuler>(manager.gameObject);
+            TModule module = manager.GetComponent<TModule>();
+            module = module ? module : manager.GetComponentInChildren<TModule>();
+            return module ? module : AddModule<TModule>(manager.gameObject);
         }
 
         public TManager FetchOfManager<TManager>() where TManager : BaseManager
@@ -39,10 +39,10 @@ namespace AlriLin.DI
             return manager ? manager : AutomaticFetchDontDestroyRootObject().GetComponentInChildren<TManager>();
         }
 
-        public TModuler FetchOfModule<TModuler>(BaseManager manager) where TModuler : Component
+        public TModule FetchOfModule<TModule>(BaseManager manager) where TModule : Component
         {
-            TModuler moduler = manager.GetComponent<TModuler>();
-            return moduler ? moduler : manager.GetComponentInChildren<TModuler>();
+            TModule module = manager.GetComponent<TModule>();
+            return module ? module : manager.GetComponentInChildren<TModule>();
         }
 
         private T AddManager<T>() where T : BaseManager

@@ -25,16 +25,16 @@ namespace AlriLin.DI
             return manager;
         }
 
-        public static TModuler BindToModule<TModuler>(BaseManager manager) where TModuler : Component
+        public static TModule BindToModule<TModule>(BaseManager manager) where TModule : Component
         {
-            TModuler moduler = Binder.AutomaticFetchOfModule<TModuler>(manager);
+            TModule module = Binder.AutomaticFetchOfModule<TModule>(manager);
 
-            if (manager == null || !moduler)
+            if (manager == null || !module)
             {
                 throw new MissingDeleteException();
             }
 
-            return moduler;
+            return module;
         }
 
         public static IObservable<Unit> DeleteManager<TManager>() where TManager : BaseManager
@@ -58,9 +58,9 @@ namespace AlriLin.DI
             });
         }
 
-        public static IObservable<Unit> DeleteModule<TManager, TModuler>()
+        public static IObservable<Unit> DeleteModule<TManager, TModule>()
             where TManager : BaseManager
-            where TModuler : Component
+            where TModule : Component
         {
             return Observable.Create<Unit>(observer =>
             {
@@ -71,7 +71,7 @@ namespace AlriLin.DI
                     return Disposable.Create(() => { });
                 }
 
-                var module = Binder.FetchOfModule<TModuler>(manager);
+                var module = Binder.FetchOfModule<TModule>(manager);
                 if (module != null)
                 {
                     // A module on the manager's own object is removed alone; one on a child goes with its object.

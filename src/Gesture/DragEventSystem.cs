@@ -11,7 +11,7 @@ namespace AlriLin.Gesture
     public class DragEventSystem: IDragEventSystem
     {
         private Vector3 _screenPoint;
-        private Vector3 _beginPoition;
+        private Vector3 _beginPosition;
         private Vector3 _offset;
         private float _lastTimeClick;
 
@@ -62,7 +62,7 @@ namespace AlriLin.Gesture
             var screenY = Input.mousePosition.y;
 
             _offset = targetGameObject.transform.position - Camera.main.ScreenToWorldPoint(new Vector3(screenX, screenY, _screenPoint.z));
-            _beginPoition = targetGameObject.transform.position;
+            _beginPosition = targetGameObject.transform.position;
         }
 
         /// <summary>
@@ -84,9 +84,9 @@ namespace AlriLin.Gesture
 
 
             var newPosition = new Vector3(
-                XAxisEnable ? currentPosition.x : _beginPoition.x,
-                YAxisEnable ? currentPosition.y : _beginPoition.y,
-                ZAxisEnable ? currentPosition.z : _beginPoition.z
+                XAxisEnable ? currentPosition.x : _beginPosition.x,
+                YAxisEnable ? currentPosition.y : _beginPosition.y,
+                ZAxisEnable ? currentPosition.z : _beginPosition.z
                 );
 
             _onDragSubject.OnNext(new Tuple<PointerEventData,GameObject, Vector3>(eventData,targetGameObject,newPosition));

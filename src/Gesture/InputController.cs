@@ -20,15 +20,15 @@ namespace AlriLin.Gesture
         }
         private static int GetTouchCount(bool realTouch)
         {
-            var touchCont = 0;
+            var touchCount = 0;
             if (realTouch)
-                touchCont = Input.touchCount;
+                touchCount = Input.touchCount;
             else
             {
                 if (Input.GetMouseButton(0)||Input.GetMouseButtonUp(0))
-                    touchCont = 1;
+                    touchCount = 1;
             }
-            return touchCont;
+            return touchCount;
         }
     }
 }

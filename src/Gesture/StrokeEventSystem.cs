@@ -16,7 +16,7 @@ namespace AlriLin.Gesture
         }
 
         private Vector3 _screenPoint;
-        private Vector3 _beginPoition;
+        private Vector3 _beginPosition;
         private Vector3 _offset;
         private float _lastTimeClick;
 
@@ -73,7 +73,7 @@ namespace AlriLin.Gesture
 
             _offset = targetGameObject.transform.position -
                       Camera.main.ScreenToWorldPoint(new Vector3(screenX, screenY, _screenPoint.z));
-            _beginPoition = targetGameObject.transform.position;
+            _beginPosition = targetGameObject.transform.position;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace AlriLin.Gesture
             var currentPosition = Camera.main.ScreenToWorldPoint(currentScreenPoint) + _offset;
 
 
-            Vector3 nowVec = currentPosition - _beginPoition;
+            Vector3 nowVec = currentPosition - _beginPosition;
 
             float previewDistance = nowVec.magnitude;
             Vector3 dirVec = nowVec / previewDistance;

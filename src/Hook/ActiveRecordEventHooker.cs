@@ -11,7 +11,7 @@ namespace AlriLin.Hook
         public static IReadOnlySubjectProperty<Unit> LoadStart => ActiveRecordHooker.LoadStart;
 
         public static IObservable<Unit> SaveAllFinish => ActiveRecordHooker.SaveAllFinish;
-        public static IObservable<Unit> LoadAllFinish => ActiveRecordHooker.LoadAllinish;
+        public static IObservable<Unit> LoadAllFinish => ActiveRecordHooker.LoadAllFinish;
     }
     
     /// <summary>
@@ -54,7 +54,7 @@ namespace AlriLin.Hook
         /// <summary>
         /// ActiveRecord、全てのロードが終了した
         /// </summary>
-        public static IObservable<Unit> LoadAllinish
+        public static IObservable<Unit> LoadAllFinish
             => new[]
                 {
                     LoadStart.AsObservable,

@@ -102,7 +102,7 @@ namespace AlriLin.Procedure.Scene
         }
 
         /// 大本の シーンの遷移フックを登録する
-        private IDisposable RegitSceneLoad(string buildScene, LoadSceneMode mode)
+        private IDisposable RegisterSceneLoad(string buildScene, LoadSceneMode mode)
         {
             // ナビゲートフックを登録
             // シーンの遷移を発火元にしたシーンの遷移の条件が作られている
