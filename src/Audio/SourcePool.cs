@@ -40,9 +40,9 @@ namespace AlriLin.Audio
 
             protected override AudioSource CreateInstance()
             {
-                var pool = Object.Instantiate(_prefab);
-                pool.transform.parent = _parent;
-                return pool;
+                var source = Object.Instantiate(_prefab);
+                source.transform.parent = _parent;
+                return source;
             }
 
             protected override void OnBeforeRent(AudioSource instance)
@@ -78,9 +78,9 @@ namespace AlriLin.Audio
 
             protected override AudioSource CreateInstance()
             {
-                var pool = Object.Instantiate(_prefab);
-                pool.transform.parent = _parent;
-                return pool;
+                var source = Object.Instantiate(_prefab);
+                source.transform.parent = _parent;
+                return source;
             }
 
             protected override void OnBeforeRent(AudioSource instance)

@@ -35,12 +35,12 @@ namespace AlriLin.Gesture
         /// </summary>
         public bool CompleteAndRestart { get; set; } = true;
 
-        private readonly Subject<PointerEventData> _strokeEventer = new Subject<PointerEventData>();
+        private readonly Subject<PointerEventData> _strokeSubject = new Subject<PointerEventData>();
 
         /// <summary>
         /// 判定成功時のイベント
         /// </summary>
-        public Subject<PointerEventData> StrokeEvent => _strokeEventer;
+        public Subject<PointerEventData> StrokeEvent => _strokeSubject;
 
         /// <summary>
         /// ストローク可能状態か
@@ -121,7 +121,7 @@ namespace AlriLin.Gesture
             //計測
             if (_strokeLeftCount >= MaxStrokeCount && _strokeRightCount >= MaxStrokeCount)
             {
-                _strokeEventer.OnNext(eventData);
+                _strokeSubject.OnNext(eventData);
 
                 if (CompleteAndRestart)
                 {

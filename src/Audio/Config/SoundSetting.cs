@@ -7,7 +7,7 @@ using UnityEngine.Audio;
 
 namespace AlriLin.Audio.Config {
     public class SoundSetting : BaseManager {
-        const int MaxDecibel = -80;
+        const int MinDecibel = -80;
         const string SeMixerName = "SeVol";
         const string BgmMixerName = "BgmVol";
         const string SeMasterMixerName = "SeMasterVol";
@@ -89,7 +89,7 @@ namespace AlriLin.Audio.Config {
         }
 
         float SoundLerp(float percent) {
-            return Mathf.Lerp(MaxDecibel, 0, percent);
+            return Mathf.Lerp(MinDecibel, 0, percent);
         }
 
         public class SoundSettingData {

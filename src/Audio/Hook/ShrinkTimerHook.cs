@@ -24,7 +24,7 @@ namespace AlriLin.Audio.Hook {
             var instantiateCount = (int) (seCount * _defaultSeInstantiate);
             
             argument.Pool.Se.PreloadAsync(instantiateCount, PreLoadThreshold).Subscribe();
-            argument.Pool.Bgm.PreloadAsync(PreLoadThreshold, BgmPreLoadCount).Subscribe();
+            argument.Pool.Bgm.PreloadAsync(BgmPreLoadCount, PreLoadThreshold).Subscribe();
 
             audio.CompositeDisposable.Add(argument.Pool.Se.StartShrinkTimer(TimeSpan.FromSeconds(_seShrinker.Time),
                 _seShrinker.Percent,
