@@ -49,7 +49,7 @@ namespace AlriLin.Gesture
         public void BeginOnDrag(PointerEventData eventData, GameObject targetGameObject)
         {
             //(スマホで使用する場合)1本指しかタッチしていない場合は許可
-            CanDrag = InputController.TouchCount() != 1 ? false : true;
+            CanDrag = InputController.TouchCount() == 1;
 
             //ドラッグ可能状態でないならば、何もしない
             if (!CanDrag)

@@ -25,8 +25,7 @@ namespace AlriLin.Actor.Operator {
         
 		 /// copy this entity.
         public object Clone() {
-            var information = new CommonInformation(PrefabKey, Category);
-            return information;
+            return new CommonInformation(PrefabKey, Category);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace AlriLin.Actor.Operator {
         [SerializeField] private int _orderInLayer;
         public int OrderInLayer {
             get { return _orderInLayer; }
-            set { _orderInLayer = Mathf.Clamp(value, 0, MaxOrder); }
+            set { _orderInLayer = Mathf.Clamp(value, MinOrder, MaxOrder); }
         }
         public const int MinOrder = 0;
         public const int MaxOrder = 10;

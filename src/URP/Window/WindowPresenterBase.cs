@@ -255,7 +255,7 @@ namespace AlriLin.URP.Window
 
         private IObservable<Unit> CheckMoveOutAsObservable()
         {
-            if (1 > _stack.Count)
+            if (_stack.IsEmpty())
             {
                 return Observable.Empty<Unit>();
             }

@@ -48,8 +48,7 @@ namespace AlriLin.Utilities.Debugging
             sb.AppendLine("Caller : " + stackFrame.GetMethod().ReflectedType + "/" +
                           CallerMember(stackFrame.GetMethod().Name));
 
-            var filePath = stackFrame.GetFileName();
-            var path = filePath ?? string.Empty;
+            var path = stackFrame.GetFileName() ?? string.Empty;
             sb.AppendLine(string.Empty);
             if (path != string.Empty)
             {
