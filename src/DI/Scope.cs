@@ -6,7 +6,7 @@ using UnityEngine;
 namespace AlriLin.DI
 {
     /// <summary>
-    /// プレハブ化されたクラスの験様設定
+    /// プレハブ化されたクラスの寿命設定
     /// </summary>
     public class Scope
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace AlriLin.Utilities
 {
     /// <summary>
-    /// 名前空間内のデリゲートはすべてAction[T]を特殊化したものと見運用の方針とする.
+    /// 名前空間内のデリゲートはすべてAction[T]を特殊化したものと見なす運用の方針とする.
     /// </summary>
     public static class Delegate
     {

@@ -17,7 +17,7 @@ namespace AlriLin.Actor.Operator {
             Category = commonInformation.Category;
         }
         
-		 /// unique key wich be used to spawnning an object.
+		 /// unique key which is used to spawn an object.
         public string PrefabKey { get; }
         
 		 ///  differentiate between blocks and items like this.

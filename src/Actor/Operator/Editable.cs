@@ -17,7 +17,7 @@ namespace AlriLin.Actor.Operator
 		///  whether this entity is deletable
 		public bool CanDelete { set; get; }
 	    
-		///  whether thie entity is rotatable
+		///  whether this entity is rotatable
 		public bool CanRotate { set; get; }
 	    
 		///  whether this entity is scalable 

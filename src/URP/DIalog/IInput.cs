@@ -15,12 +15,12 @@ namespace AlriLin.URP.DIalog
         Dictionary<string, object> InputDictionary { get; }
 
         /// <summary>
-        /// OKボタン押下に紐付いたイベント fox Validate.
+        /// OKボタン押下に紐付いたイベント for Validate.
         /// </summary>
         IObservable<Dictionary<string, object>> SuccessAsObservable { get; }
 
         /// <summary>
-        /// NOボタン押下に紐付いたイベント fox Validate.
+        /// NOボタン押下に紐付いたイベント for Validate.
         /// </summary>
         IObservable<Exception> FailureAsObservable { get; }
 
